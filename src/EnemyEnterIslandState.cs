@@ -12,6 +12,13 @@ public class EnemyEnterIslandState : EnemyBaseState
 
     public override void UpdateState(EnemyStateManager manager)
     {
+        // Arriving at the island centre hands the enemy over to roaming.
+        if (manager.agent.remainingDistance < manager.newPointThreshold)
+        {
+            manager.SwitchState(manager.roamingState);
+            return;
+        }
+
         SearchForPlayer(manager);
     }
     private void SearchForPlayer(EnemyStateManager manager)
