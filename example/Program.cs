@@ -95,52 +95,30 @@ public static class Program
             MainMenu menu = Object.FindObjectsOfType<MainMenu>()[0];
             SettingsManager settings = Object.FindObjectsOfType<SettingsManager>()[0];
             GameObject panel = new[] { menu.mainMenu, menu.settingsMenu, menu.credits }.FirstOrDefault(p => p.activeSelf);
-            return Invariant($"MainMenu panel={panel?.name} sens={settings.sensSlider.value} text={settings.sensSlider.GetComponentInChildren<TextMeshProUGUI>().text} volume={settings.volumeSlider.value} mixer={Mixer()}");
+            return Invariant($"MainMenu panel={panel?.name} sens={settings.sensSlider.value} text={settings.sensSlider.GetComponentInChildren<TextMeshProUGUI>().text} volume={settings.volumeSlider.value} mixer={(Scenes.mixer.GetFloat("volume", out float volume) ? volume : "-")}");
         }
 
         Transform player = GameObject.FindGameObjectWithTag("Player").transform;
-        Transform camera = Camera.main.transform;
+        Vector3 view = Camera.main.transform.forward;
         Healthbar hud = GameObject.Find("HUD").GetComponent<Healthbar>();
         PlayerUltimate ultimate = player.GetComponent<PlayerUltimate>();
         string panels = string.Join(",", new[] { "Pause", "Death" }.Where(p => GameObject.Find(p) != null));
-        string status = Invariant($"Game t={Time.time:F2} scale={Time.timeScale} cursor={Cursor.lockState} panels={Or(panels)} player={player.position} yaw={Degrees(player.forward.x, player.forward.z):F0} pitch={Degrees(-camera.forward.y, Flat(camera.forward)):F0} health={hud.health.GetCurrentHealth()} bar={hud.slider.value} face={Or(hud.face.sprite?.name)} hand={Or(ultimate.leftHand.lastTrigger)} book={Or(ultimate.book.lastTrigger)}");
-
         GameObject barrier = GameObject.Find("Barrier(Clone)");
-        Renderer island = GameObject.Find("Island").GetComponent<Renderer>();
         var fade = new UnityEngine.MaterialPropertyBlock();
-        island.GetPropertyBlock(fade);
-        status += GameObject.Find("Zone") == null ? " zone=gone" : " barrier=" + (barrier == null ? "-" : Invariant($"{barrier.GetComponent<Renderer>().material.GetFloat("_Progress"):F2}"));
-        status += Invariant($" island={fade.GetFloat("_Progress"):F2}");
+        GameObject.Find("Island").GetComponent<Renderer>().GetPropertyBlock(fade);
+        // "+ 0" shows a level view as 0 rather than -0.
+        string status = Invariant($"Game t={Time.time:F2} scale={Time.timeScale} cursor={Cursor.lockState} panels={Or(panels)} player={player.position} yaw={Math.Atan2(player.forward.x, player.forward.z) * 180 / Math.PI:F0} pitch={Math.Asin(-view.y) * 180 / Math.PI + 0:F0} health={hud.health.GetCurrentHealth()} bar={hud.slider.value} face={Or(hud.face.sprite?.name)} hand={Or(ultimate.leftHand.lastTrigger)} book={Or(ultimate.book.lastTrigger)}");
+        status += GameObject.Find("Zone") == null ? " zone=gone" : Invariant($" barrier={(barrier == null ? "-" : barrier.GetComponent<Renderer>().material.GetFloat("_Progress"))}");
+        status += Invariant($" island={fade.GetFloat("_Progress")}");
         foreach (EnemyStateManager enemy in Object.FindObjectsOfType<EnemyStateManager>())
         {
-            Material face = enemy.GetComponentInChildren<Renderer>().materials.FirstOrDefault(m => m.name == "Face (Instance)");
+            Material face = enemy.GetComponentInChildren<Renderer>().materials.First(m => m.name == "Face (Instance)");
             status += Invariant($" | enemy {enemy.transform.position} hp={enemy.GetComponent<Health>().GetCurrentHealth()} {Or(enemy.GetComponentInChildren<Animator>().lastTrigger)} face={Or(face.GetTexture("_Texture")?.name)}");
         }
         return status;
     }
 
-    static string Mixer()
-    {
-        return Scenes.mixer.GetFloat("volume", out float volume) ? volume.ToString(CultureInfo.InvariantCulture) : "-";
-    }
+    static string Or(string text) => string.IsNullOrEmpty(text) ? "-" : text;
 
-    static float Degrees(float y, float x)
-    {
-        return MathF.Atan2(y, x) * 180 / MathF.PI + 0f;
-    }
-
-    static float Flat(Vector3 v)
-    {
-        return MathF.Sqrt(v.x * v.x + v.z * v.z);
-    }
-
-    static string Or(string text)
-    {
-        return string.IsNullOrEmpty(text) ? "-" : text;
-    }
-
-    static string Invariant(FormattableString text)
-    {
-        return FormattableString.Invariant(text);
-    }
+    static string Invariant(FormattableString text) => FormattableString.Invariant(text);
 }

@@ -15,7 +15,7 @@ public static class Scenes
     public const int EnemyLayer = 7;
 
     // An asset, so both scenes share it.
-    public static readonly AudioMixer mixer = new AudioMixer();
+    public static readonly AudioMixer mixer = new();
 
     public static void Register()
     {
@@ -49,19 +49,19 @@ public static class Scenes
 
     static void BuildGame()
     {
-        Box(Make("Ground", null, new Vector3(0, -0.5f, 10)), new Vector3(30, 1, 50)).gameObject.layer = GroundLayer;
-        Box(Make("DeathZone", null, new Vector3(0, -4, 10)), new Vector3(200, 2, 200), true).gameObject.AddComponent<DeathZone>();
-        Box(Make("Wall", null, new Vector3(-8, 1.5f, 0)), new Vector3(4, 3, 1));
+        Box(Make("Ground", null, new(0, -0.5f, 10)), new(30, 1, 50)).gameObject.layer = GroundLayer;
+        Box(Make("DeathZone", null, new(0, -4, 10)), new(200, 2, 200), true).gameObject.AddComponent<DeathZone>();
+        Box(Make("Wall", null, new(-8, 1.5f, 0)), new(4, 3, 1));
 
-        GameObject player = Make("Player", null, new Vector3(0, 1, 0));
+        GameObject player = Make("Player", null, new(0, 1, 0));
         player.tag = "Player";
         var movement = player.AddComponent<PlayerMovement_CharController>();
         movement.controller = player.AddComponent<CharacterController>();
-        movement.controller.size = new Vector3(1, 2, 1);
+        movement.controller.size = new(1, 2, 1);
         movement.speed = 5;
         movement.jumpHeight = 2;
         movement.groundMask = 1 << GroundLayer;
-        movement.groundCheck = Make("GroundCheck", player.transform, new Vector3(0, -1, 0)).transform;
+        movement.groundCheck = Make("GroundCheck", player.transform, new(0, -1, 0)).transform;
         movement.groundCheckRadius = 0.4f;
         movement.audio = player.AddComponent<AudioSource>();
         var health = player.AddComponent<Health>();
@@ -72,7 +72,7 @@ public static class Scenes
         ultimate.ultDamage = 2;
         ultimate.enemyLayerMask = 1 << EnemyLayer;
 
-        GameObject holder = Make("CameraHolder", null, new Vector3(0, 1.6f, 0));
+        GameObject holder = Make("CameraHolder", null, new(0, 1.6f, 0));
         holder.AddComponent<CameraFollowPlayer>().player = player.transform;
         GameObject camera = Make("Camera", holder.transform);
         camera.tag = "MainCamera";
@@ -105,18 +105,18 @@ public static class Scenes
         health.death.AddListener(game.ShowDeathScreen);
         Switcher();
 
-        var zone = Make("Zone", null, new Vector3(0, 2, 25)).AddComponent<Zone>();
-        Box(zone.gameObject, new Vector3(16, 4, 12), true);
+        var zone = Make("Zone", null, new(0, 2, 25)).AddComponent<Zone>();
+        Box(zone.gameObject, new(16, 4, 12), true);
         zone.closingSpeed = 1;
         zone.sphereScale = 20;
         zone.SpawnInterval = 1;
         zone.enemyCount = 2;
         zone.sphere = Prefab("Barrier");
         zone.sphere.AddComponent<Renderer>().materials = new[] { new Material("Barrier") };
-        zone.sphereSpawnPoint = Make("SphereSpawnPoint", null, new Vector3(0, 0, 25)).transform;
+        zone.sphereSpawnPoint = Make("SphereSpawnPoint", null, new(0, 0, 25)).transform;
         zone.enemySpawnPoints = new[] { Point("SpawnPoint", -5, 29), Point("SpawnPoint", 5, 29) };
         zone.islandCenter = Point("IslandCenter", 0, 25);
-        GameObject island = Make("Island", null, new Vector3(0, 0, 25));
+        GameObject island = Make("Island", null, new(0, 0, 25));
         island.AddComponent<MaterialPropertyBlock>();
         zone.environmentToFade = new[] { island.AddComponent<Renderer>() };
         zone.environmentToFade[0].materials = new[] { new Material("Island") };
@@ -128,7 +128,7 @@ public static class Scenes
         GameObject enemy = Prefab("Enemy");
         enemy.tag = "Enemy";
         enemy.layer = EnemyLayer;
-        Box(enemy, new Vector3(1, 2, 1));
+        Box(enemy, new(1, 2, 1));
         var health = enemy.AddComponent<Health>();
         health.maxHealth = 3;
         var manager = enemy.AddComponent<EnemyStateManager>();
@@ -146,7 +146,7 @@ public static class Scenes
         manager.happyFaces = new[] { new Texture { name = "HappyFace0" }, new Texture { name = "HappyFace1" } };
 
         GameObject projectile = Prefab("Projectile");
-        Box(projectile, new Vector3(0.2f, 0.2f, 0.2f));
+        Box(projectile, new(0.2f, 0.2f, 0.2f));
         projectile.AddComponent<Rigidbody>();
         var shot = projectile.AddComponent<Projectile>();
         shot.force = 10;
@@ -154,12 +154,12 @@ public static class Scenes
         shot.blop = new AudioClip { name = "Blop", length = 0.5f };
         manager.projectile = projectile;
 
-        Make("HeadLevel", enemy.transform, new Vector3(0, 0.8f, 0));
-        manager.shootPos = Make("ShootPos", enemy.transform, new Vector3(0, 0.5f, 1)).transform;
+        Make("HeadLevel", enemy.transform, new(0, 0.8f, 0));
+        manager.shootPos = Make("ShootPos", enemy.transform, new(0, 0.5f, 1)).transform;
         GameObject model = Make("Model", enemy.transform);
         model.AddComponent<Animator>();
         model.AddComponent<Renderer>().materials = new[] { new Material("Body"), new Material("Face") };
-        manager.healthbar = Make("Healthbar", enemy.transform, new Vector3(0, 2.5f, 0));
+        manager.healthbar = Make("Healthbar", enemy.transform, new(0, 2.5f, 0));
         manager.healthbar.AddComponent<LookAtPlayer>();
         AddHealthbar(manager.healthbar, health);
         return enemy;
@@ -190,7 +190,7 @@ public static class Scenes
 
     static Transform Point(string name, float x, float z)
     {
-        return Make(name, null, new Vector3(x, 1, z)).transform;
+        return Make(name, null, new(x, 1, z)).transform;
     }
 
     static path AddPath(string name, params float[] xz)

@@ -11,25 +11,16 @@ namespace UnityEngine
         // host: the last trigger set, what the player would see play
         public string lastTrigger;
 
-        public void SetTrigger(string name)
-        {
-            lastTrigger = name;
-        }
+        public void SetTrigger(string name) => lastTrigger = name;
     }
 
     public class AudioSource : Behaviour
     {
         public bool isPlaying { get; private set; }
 
-        public void Play()
-        {
-            isPlaying = true;
-        }
+        public void Play() => isPlaying = true;
 
-        public void Stop()
-        {
-            isPlaying = false;
-        }
+        public void Stop() => isPlaying = false;
 
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
         {
@@ -42,103 +33,59 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        readonly Dictionary<string, float> _floats = new Dictionary<string, float>();
-        readonly Dictionary<string, Texture> _textures = new Dictionary<string, Texture>();
+        readonly Dictionary<string, float> _floats = new();
+        readonly Dictionary<string, Texture> _textures = new();
 
         // host: a material asset of that name
-        public Material(string name)
+        public Material(string name) => this.name = name;
+
+        public Material(Material source) : this(source.name)
         {
-            this.name = name;
+            _floats = new(source._floats);
+            _textures = new(source._textures);
         }
 
-        public Material(Material source)
-        {
-            name = source.name;
-            _floats = new Dictionary<string, float>(source._floats);
-            _textures = new Dictionary<string, Texture>(source._textures);
-        }
+        public void SetFloat(string name, float value) => _floats[name] = value;
 
-        public void SetFloat(string name, float value)
-        {
-            _floats[name] = value;
-        }
+        public float GetFloat(string name) => _floats.GetValueOrDefault(name);
 
-        public float GetFloat(string name)
-        {
-            return _floats.GetValueOrDefault(name);
-        }
+        public void SetTexture(string name, Texture value) => _textures[name] = value;
 
-        public void SetTexture(string name, Texture value)
-        {
-            _textures[name] = value;
-        }
-
-        public Texture GetTexture(string name)
-        {
-            return _textures.GetValueOrDefault(name);
-        }
+        public Texture GetTexture(string name) => _textures.GetValueOrDefault(name);
     }
 
     public class MaterialPropertyBlock
     {
-        readonly Dictionary<string, float> _floats = new Dictionary<string, float>();
+        internal Dictionary<string, float> floats = new();
 
-        public void SetFloat(string name, float value)
-        {
-            _floats[name] = value;
-        }
+        public void SetFloat(string name, float value) => floats[name] = value;
 
-        public float GetFloat(string name)
-        {
-            return _floats.GetValueOrDefault(name);
-        }
-
-        internal void CopyFrom(MaterialPropertyBlock source)
-        {
-            _floats.Clear();
-            foreach (KeyValuePair<string, float> property in source._floats)
-            {
-                _floats[property.Key] = property.Value;
-            }
-        }
+        public float GetFloat(string name) => floats.GetValueOrDefault(name);
     }
 
     public class Renderer : Component
     {
         Material[] _materials = new Material[0];
         bool _instanced;
-        readonly MaterialPropertyBlock _block = new MaterialPropertyBlock();
+        Dictionary<string, float> _block = new();
 
         // The first get gives this renderer its own copies of the materials it was set.
         public Material[] materials
         {
             get
             {
-                if (!_instanced)
-                {
-                    _materials = Array.ConvertAll(_materials, m => new Material(m) { name = m.name + " (Instance)" });
-                    _instanced = true;
-                }
+                _materials = _instanced ? _materials : Array.ConvertAll(_materials, m => new Material(m) { name = m.name + " (Instance)" });
+                _instanced = true;
                 return (Material[])_materials.Clone();
             }
-            set
-            {
-                _materials = value;
-                _instanced = false;
-            }
+            set => (_materials, _instanced) = (value, false);
         }
 
         public Material material => materials[0];
 
-        public void GetPropertyBlock(MaterialPropertyBlock properties)
-        {
-            properties.CopyFrom(_block);
-        }
+        public void GetPropertyBlock(MaterialPropertyBlock properties) => properties.floats = new(_block);
 
-        public void SetPropertyBlock(MaterialPropertyBlock properties)
-        {
-            _block.CopyFrom(properties);
-        }
+        public void SetPropertyBlock(MaterialPropertyBlock properties) => _block = new(properties.floats);
     }
 }
 
@@ -154,34 +101,26 @@ namespace UnityEngine.AI
         Vector3 _destination;
         bool _hasPath;
 
-        public float remainingDistance => _hasPath ? Flat(_destination - transform.position).magnitude : 0;
+        public float remainingDistance => _hasPath ? Way().magnitude : 0;
 
         public bool SetDestination(Vector3 target)
         {
-            _destination = target;
-            _hasPath = true;
+            (_destination, _hasPath) = (target, true);
             return true;
         }
 
-        public void ResetPath()
-        {
-            _hasPath = false;
-        }
+        public void ResetPath() => _hasPath = false;
+
+        Vector3 Way() => new(_destination.x - transform.position.x, 0, _destination.z - transform.position.z);
 
         internal void Walk()
         {
-            Vector3 way = Flat(_destination - transform.position);
-            float step = Math.Min(speed * Time.deltaTime, way.magnitude - stoppingDistance);
-            if (_hasPath && step > 0)
+            float step = Math.Min(speed * Time.deltaTime, remainingDistance - stoppingDistance);
+            if (step > 0)
             {
-                transform.position += way.normalized * step;
-                transform.rotation = Quaternion.LookRotation(way);
+                transform.rotation = Quaternion.LookRotation(Way());
+                transform.position += Way().normalized * step;
             }
-        }
-
-        static Vector3 Flat(Vector3 v)
-        {
-            return new Vector3(v.x, 0, v.z);
         }
     }
 }
@@ -190,7 +129,7 @@ namespace UnityEngine.Audio
 {
     public class AudioMixer : Object
     {
-        readonly Dictionary<string, float> _values = new Dictionary<string, float>();
+        readonly Dictionary<string, float> _values = new();
 
         public bool SetFloat(string name, float value)
         {
@@ -198,10 +137,7 @@ namespace UnityEngine.Audio
             return true;
         }
 
-        public bool GetFloat(string name, out float value)
-        {
-            return _values.TryGetValue(name, out value);
-        }
+        public bool GetFloat(string name, out float value) => _values.TryGetValue(name, out value);
     }
 }
 
@@ -211,20 +147,11 @@ namespace UnityEngine.Events
 
     public class UnityEvent
     {
-        readonly List<UnityAction> _listeners = new List<UnityAction>();
+        readonly List<UnityAction> _listeners = new();
 
-        public void AddListener(UnityAction call)
-        {
-            _listeners.Add(call);
-        }
+        public void AddListener(UnityAction call) => _listeners.Add(call);
 
-        public void Invoke()
-        {
-            foreach (UnityAction call in _listeners.ToArray())
-            {
-                call();
-            }
-        }
+        public void Invoke() => Array.ForEach(_listeners.ToArray(), call => call());
 
         internal UnityEvent Copy()
         {
@@ -241,19 +168,20 @@ namespace UnityEngine.UI
     {
         public float minValue;
         public float maxValue = 1;
-        public UnityEvent onValueChanged = new UnityEvent();
+        public UnityEvent onValueChanged = new();
 
         float _value;
 
+        // Kept within range; a change tells the listeners.
         public float value
         {
             get => _value;
             set
             {
-                float kept = Mathf.Clamp(value, minValue, maxValue);
-                if (kept != _value)
+                float old = _value;
+                _value = Mathf.Clamp(value, minValue, maxValue);
+                if (_value != old)
                 {
-                    _value = kept;
                     onValueChanged.Invoke();
                 }
             }
@@ -263,7 +191,7 @@ namespace UnityEngine.UI
     public class Button : Behaviour
     {
         // host
-        public UnityEvent onClick = new UnityEvent();
+        public UnityEvent onClick = new();
     }
 
     public class Image : Behaviour
@@ -290,34 +218,23 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         // host: what builds each scene, by name
-        public static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
+        public static readonly Dictionary<string, Action> builders = new();
 
         static string _active, _requested;
 
-        public static void LoadScene(string sceneName)
-        {
-            _requested = sceneName;
-        }
+        public static void LoadScene(string sceneName) => _requested = sceneName;
 
-        public static Scene GetActiveScene()
-        {
-            return new Scene { name = _active };
-        }
+        public static Scene GetActiveScene() => new() { name = _active };
 
         // At the end of the frame every object goes and the requested scene is built.
         internal static void LoadRequested()
         {
-            if (_requested == null)
+            if (_requested != null)
             {
-                return;
+                Array.ForEach(GameObject.all.ToArray(), Object.DestroyNow);
+                (_active, _requested) = (_requested, null);
+                builders[_active]();
             }
-            foreach (GameObject gameObject in GameObject.all.ToArray())
-            {
-                Object.DestroyNow(gameObject);
-            }
-            _active = _requested;
-            _requested = null;
-            builders[_active]();
         }
     }
 }

@@ -9,410 +9,344 @@ using UnityEngine.AI;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public class Object
 {
-    public class Object
+    internal bool destroyed;
+
+    public virtual string name { get; set; }
+
+    public override string ToString() => name + " (" + GetType().FullName + ")";
+
+    public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
     {
-        string _name;
-        internal bool destroyed;
-
-        public virtual string name { get => _name; set => _name = value; }
-
-        public override string ToString()
+        var copies = new Dictionary<Object, Object>();
+        GameObject copy = original.CopyInto(null, copies);
+        foreach (KeyValuePair<Object, Object> pair in copies.Where(p => p.Key is Component))
         {
-            return name + " (" + GetType().FullName + ")";
+            ((Component)pair.Value).CopyFields((Component)pair.Key, copies);
         }
-
-        public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
+        copy.transform.position = position;
+        copy.transform.rotation = rotation;
+        copy.SetActive(true);
+        foreach (MonoBehaviour behaviour in copies.Values.OfType<MonoBehaviour>())
         {
-            var copies = new Dictionary<Object, Object>();
-            GameObject copy = original.CopyInto(null, copies);
-            foreach (KeyValuePair<Object, Object> pair in copies)
-            {
-                if (pair.Key is Component source)
-                {
-                    ((Component)pair.Value).CopyFields(source, copies);
-                }
-            }
-            copy.transform.position = position;
-            copy.transform.rotation = rotation;
-            copy.SetActive(true);
-            foreach (MonoBehaviour behaviour in copies.Values.OfType<MonoBehaviour>())
-            {
-                behaviour.Send("Awake");
-            }
-            return copy;
+            behaviour.Send("Awake");
         }
+        return copy;
+    }
 
-        public static void Destroy(Object obj, float t = 0)
+    public static void Destroy(Object obj, float t = 0) => PlayerLoop.doomed.Add((obj, Time.time + t));
+
+    // host: the components of a type on active objects
+    public static T[] FindObjectsOfType<T>() => GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToArray();
+
+    internal static void DestroyNow(Object obj)
+    {
+        obj.destroyed = true;
+        if (obj is Component component)
         {
-            PlayerLoop.doomed.Add((obj, Time.time + t));
+            component.gameObject.components.Remove(component);
         }
-
-        // host: the active objects' components of a type, as Unity's own finder gives them
-        public static T[] FindObjectsOfType<T>()
+        else if (obj is GameObject gameObject)
         {
-            return GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToArray();
+            foreach (Transform child in gameObject.transform.children.ToArray())
+            {
+                DestroyNow(child.gameObject);
+            }
+            gameObject.transform.parent?.children.Remove(gameObject.transform);
+            GameObject.all.Remove(gameObject);
+            gameObject.components.ForEach(c => c.destroyed = true);
         }
+    }
+}
 
-        internal static void DestroyNow(Object obj)
+public class GameObject : Object
+{
+    // Every object is in the one scene until destroyed; a prefab is one kept inactive.
+    internal static readonly List<GameObject> all = new();
+    internal readonly List<Component> components = new();
+
+    public string tag = "Untagged";
+    public int layer;
+
+    public GameObject(string name)
+    {
+        this.name = name;
+        transform = new Transform { gameObject = this };
+        components.Add(transform);
+        all.Add(this);
+    }
+
+    public Transform transform { get; }
+    public bool activeSelf { get; private set; } = true;
+    public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+
+    public void SetActive(bool value) => activeSelf = value;
+
+    public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
+
+    // host: a script dropped on the object, its events made as Unity's serializer makes them
+    public T AddComponent<T>() where T : Component, new()
+    {
+        T component = new T { gameObject = this };
+        foreach (FieldInfo field in typeof(T).GetFields().Where(f => f.FieldType == typeof(UnityEvent)))
         {
-            obj.destroyed = true;
-            if (obj is Component component)
-            {
-                component.gameObject.components.Remove(component);
-            }
-            else if (obj is GameObject gameObject)
-            {
-                foreach (Transform child in gameObject.transform.children.ToArray())
-                {
-                    DestroyNow(child.gameObject);
-                }
-                gameObject.transform.parent?.children.Remove(gameObject.transform);
-                GameObject.all.Remove(gameObject);
-                gameObject.components.ForEach(c => c.destroyed = true);
-            }
+            field.SetValue(component, field.GetValue(component) ?? new UnityEvent());
+        }
+        components.Add(component);
+        (component as MonoBehaviour)?.Send("Awake");
+        return component;
+    }
+
+    public static GameObject FindGameObjectWithTag(string tag) => all.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
+
+    // host
+    public static GameObject Find(string name) => all.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+
+    internal void Send(string message, object argument)
+    {
+        foreach (MonoBehaviour behaviour in components.OfType<MonoBehaviour>().ToArray())
+        {
+            behaviour.Send(message, argument);
         }
     }
 
-    public class GameObject : Object
+    // New objects with new, empty components; CopyFields fills them once every copy exists.
+    internal GameObject CopyInto(Transform parent, Dictionary<Object, Object> copies)
     {
-        // Every object lives in the one scene until it is destroyed; prefabs are kept inactive.
-        internal static readonly List<GameObject> all = new List<GameObject>();
-        internal readonly List<Component> components = new List<Component>();
-
-        public string tag = "Untagged";
-        public int layer;
-
-        public GameObject(string name)
+        var copy = new GameObject(parent == null ? name + "(Clone)" : name) { tag = tag, layer = layer, activeSelf = activeSelf };
+        copy.transform.SetParent(parent);
+        copies[this] = copy;
+        copies[transform] = copy.transform;
+        foreach (Component component in components.Where(c => c != transform))
         {
-            this.name = name;
-            transform = new Transform { gameObject = this };
-            components.Add(transform);
-            all.Add(this);
+            var created = (Component)Activator.CreateInstance(component.GetType());
+            created.gameObject = copy;
+            copy.components.Add(created);
+            copies[component] = created;
         }
+        transform.children.ForEach(c => c.gameObject.CopyInto(copy.transform, copies));
+        return copy;
+    }
+}
 
-        public Transform transform { get; }
-        public bool activeSelf { get; private set; } = true;
-        public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+public class Component : Object
+{
+    public GameObject gameObject { get; internal set; }
+    public Transform transform => gameObject.transform;
+    public string tag => gameObject.tag;
 
-        public void SetActive(bool value)
+    public override string name { get => gameObject.name; set => gameObject.name = value; }
+
+    public bool CompareTag(string tag) => gameObject.tag == tag;
+
+    public T GetComponent<T>() => gameObject.GetComponent<T>();
+
+    public T GetComponentInChildren<T>()
+    {
+        T found = GetComponent<T>();
+        foreach (Transform child in transform.children.Where(c => c.gameObject.activeSelf && found == null))
         {
-            activeSelf = value;
+            found = child.GetComponentInChildren<T>();
         }
-
-        public T GetComponent<T>()
-        {
-            return components.OfType<T>().FirstOrDefault();
-        }
-
-        // host: what the inspector does when a script is dropped on an object
-        public T AddComponent<T>() where T : Component, new()
-        {
-            T component = new T { gameObject = this };
-            foreach (FieldInfo field in typeof(T).GetFields().Where(f => f.FieldType == typeof(UnityEvent)))
-            {
-                field.SetValue(component, field.GetValue(component) ?? new UnityEvent());
-            }
-            components.Add(component);
-            (component as MonoBehaviour)?.Send("Awake");
-            return component;
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return all.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-        }
-
-        // host
-        public static GameObject Find(string name)
-        {
-            return all.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-        }
-
-        internal void Send(string message, object argument)
-        {
-            foreach (MonoBehaviour behaviour in components.OfType<MonoBehaviour>().ToArray())
-            {
-                behaviour.Send(message, argument);
-            }
-        }
-
-        // A new object and children with new, empty components; CopyFields fills them later,
-        // once every copy exists to be pointed at.
-        internal GameObject CopyInto(Transform parent, Dictionary<Object, Object> copies)
-        {
-            var copy = new GameObject(parent == null ? name + "(Clone)" : name) { tag = tag, layer = layer, activeSelf = activeSelf };
-            copy.transform.SetParent(parent);
-            copies[this] = copy;
-            copies[transform] = copy.transform;
-            foreach (Component component in components.Where(c => c != transform))
-            {
-                var created = (Component)Activator.CreateInstance(component.GetType());
-                created.gameObject = copy;
-                copy.components.Add(created);
-                copies[component] = created;
-            }
-            foreach (Transform child in transform.children)
-            {
-                child.gameObject.CopyInto(copy.transform, copies);
-            }
-            return copy;
-        }
+        return found;
     }
 
-    public class Component : Object
+    public T GetComponentInParent<T>()
     {
-        public GameObject gameObject { get; internal set; }
-        public Transform transform => gameObject.transform;
-        public string tag => gameObject.tag;
+        T found = GetComponent<T>();
+        return found != null || transform.parent == null ? found : transform.parent.GetComponentInParent<T>();
+    }
 
-        public override string name { get => gameObject.name; set => gameObject.name = value; }
-
-        public bool CompareTag(string tag)
+    // Copies what Unity serializes: values, strings, references (to their copies when they lie
+    // in the copied objects) and UnityEvents (each copy its own). Other classes keep what the
+    // constructor made.
+    internal void CopyFields(Component source, Dictionary<Object, Object> copies)
+    {
+        for (Type type = GetType(); type != typeof(Component); type = type.BaseType)
         {
-            return gameObject.tag == tag;
-        }
-
-        public T GetComponent<T>()
-        {
-            return gameObject.GetComponent<T>();
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            T found = GetComponent<T>();
-            foreach (Transform child in transform.children.Where(c => c.gameObject.activeSelf))
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                found = found != null ? found : child.GetComponentInChildren<T>();
-            }
-            return found;
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            T found = GetComponent<T>();
-            return found != null || transform.parent == null ? found : transform.parent.GetComponentInParent<T>();
-        }
-
-        // Copies what Unity serializes: values, strings, references (pointed at their copies when
-        // they lie inside the copied hierarchy) and UnityEvents (each copy its own). Any other
-        // class keeps what the copy's constructor made.
-        internal void CopyFields(Component source, Dictionary<Object, Object> copies)
-        {
-            for (Type type = GetType(); type != typeof(Component); type = type.BaseType)
-            {
-                foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                object value = field.GetValue(source);
+                if (value is UnityEvent unityEvent)
                 {
-                    object value = field.GetValue(source);
-                    if (value is UnityEvent unityEvent)
+                    field.SetValue(this, unityEvent.Copy());
+                }
+                else if (value is Object reference)
+                {
+                    field.SetValue(this, copies.GetValueOrDefault(reference, reference));
+                }
+                else if (value is Object[] references)
+                {
+                    var copied = (Object[])references.Clone();
+                    for (int i = 0; i < copied.Length; i++)
                     {
-                        field.SetValue(this, unityEvent.Copy());
+                        copied[i] = copies.GetValueOrDefault(copied[i], copied[i]);
                     }
-                    else if (value is Object reference)
-                    {
-                        field.SetValue(this, copies.GetValueOrDefault(reference, reference));
-                    }
-                    else if (value is Object[] references)
-                    {
-                        var copied = (Object[])references.Clone();
-                        for (int i = 0; i < copied.Length; i++)
-                        {
-                            copied[i] = copies.GetValueOrDefault(copied[i], copied[i]);
-                        }
-                        field.SetValue(this, copied);
-                    }
-                    else if (field.FieldType.IsValueType || value is string)
-                    {
-                        field.SetValue(this, value);
-                    }
+                    field.SetValue(this, copied);
                 }
-            }
-        }
-    }
-
-    public class Behaviour : Component
-    {
-        public bool enabled = true;
-    }
-
-    public class MonoBehaviour : Behaviour
-    {
-        internal bool started;
-
-        public static void print(object message)
-        {
-            Console.Error.WriteLine(message);
-        }
-
-        public void Invoke(string methodName, float time)
-        {
-            PlayerLoop.invokes.Add((this, methodName, Time.time + time));
-        }
-
-        public void StartCoroutine(IEnumerator routine)
-        {
-            PlayerLoop.Resume(new PlayerLoop.Routine { owner = this, body = routine });
-        }
-
-        // A message goes to a method of that name at any access level; as in Unity, an error
-        // in one script is logged and the frame goes on.
-        internal void Send(string message, params object[] arguments)
-        {
-            MethodInfo method = GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            try
-            {
-                method?.Invoke(this, BindingFlags.DoNotWrapExceptions, null, method.GetParameters().Length == 0 ? null : arguments, null);
-            }
-            catch (Exception e)
-            {
-                Console.Error.WriteLine(e);
-            }
-        }
-    }
-
-    public class WaitForSeconds
-    {
-        internal readonly float seconds;
-
-        public WaitForSeconds(float seconds)
-        {
-            this.seconds = seconds;
-        }
-    }
-
-    public class Transform : Component
-    {
-        public Vector3 localPosition;
-        public Quaternion localRotation = Quaternion.identity;
-        public Vector3 localScale = Vector3.one;
-
-        Transform _parent;
-        internal List<Transform> children = new List<Transform>();
-
-        public Transform parent => _parent;
-
-        public Vector3 position
-        {
-            get => _parent == null ? localPosition : _parent.position + _parent.rotation * localPosition;
-            set => localPosition = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * (value - _parent.position);
-        }
-
-        public Quaternion rotation
-        {
-            get => _parent == null ? localRotation : _parent.rotation * localRotation;
-            set => localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value;
-        }
-
-        public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 right => rotation * Vector3.right;
-
-        // host: the object keeps its place in the world
-        public void SetParent(Transform parent)
-        {
-            Vector3 worldPosition = position;
-            Quaternion worldRotation = rotation;
-            _parent?.children.Remove(this);
-            _parent = parent;
-            parent?.children.Add(this);
-            position = worldPosition;
-            rotation = worldRotation;
-        }
-
-        public Transform Find(string childName)
-        {
-            return children.FirstOrDefault(c => c.name == childName);
-        }
-
-        public void Rotate(Vector3 eulers)
-        {
-            localRotation = localRotation * Quaternion.Euler(eulers.x, eulers.y, eulers.z);
-        }
-
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
-        {
-            rotation = Quaternion.LookRotation(worldPosition - position, worldUp);
-        }
-    }
-
-    // host: runs the frames that Unity's player loop would
-    public static class PlayerLoop
-    {
-        internal class Routine
-        {
-            public MonoBehaviour owner;
-            public IEnumerator body;
-            public int frame;
-            public float until;
-        }
-
-        internal static readonly List<(MonoBehaviour owner, string method, float time)> invokes = new List<(MonoBehaviour, string, float)>();
-        internal static readonly List<(Object target, float time)> doomed = new List<(Object, float)>();
-        static readonly List<Routine> _routines = new List<Routine>();
-        static int _frame;
-
-        public static void Frame(float deltaTime)
-        {
-            _frame++;
-            Time.deltaTime = deltaTime * Time.timeScale;
-            Time.time += Time.deltaTime;
-            foreach (MonoBehaviour behaviour in Object.FindObjectsOfType<MonoBehaviour>().Where(b => !b.started && b.enabled))
-            {
-                behaviour.started = true;
-                behaviour.Send("Start");
-            }
-            Physics.Step();
-            foreach (MonoBehaviour behaviour in Object.FindObjectsOfType<MonoBehaviour>())
-            {
-                if (behaviour.started && behaviour.enabled && behaviour.gameObject.activeInHierarchy)
+                else if (value is string || field.FieldType.IsValueType)
                 {
-                    behaviour.Send("Update");
+                    field.SetValue(this, value);
                 }
             }
-            foreach (var call in invokes.ToArray().Where(c => Time.time >= c.time))
-            {
-                invokes.Remove(call);
-                if (!call.owner.destroyed)
-                {
-                    call.owner.Send(call.method);
-                }
-            }
-            foreach (Routine routine in _routines.ToArray().Where(r => r.frame < _frame && Time.time >= r.until))
-            {
-                Resume(routine);
-            }
-            foreach (NavMeshAgent agent in Object.FindObjectsOfType<NavMeshAgent>().Where(a => a.enabled))
-            {
-                agent.Walk();
-            }
-            foreach (var doom in doomed.ToArray().Where(d => Time.time >= d.time))
-            {
-                doomed.Remove(doom);
-                Object.DestroyNow(doom.target);
-            }
-            SceneManager.LoadRequested();
-            Input.Clear();
         }
+    }
+}
 
-        // Runs a coroutine to its next yield: null waits a frame, WaitForSeconds scaled time.
-        internal static void Resume(Routine routine)
+public class Behaviour : Component
+{
+    public bool enabled = true;
+}
+
+public class MonoBehaviour : Behaviour
+{
+    internal bool started;
+
+    public static void print(object message) => Console.Error.WriteLine(message);
+
+    public void Invoke(string methodName, float time) => PlayerLoop.invokes.Add((this, methodName, Time.time + time));
+
+    public void StartCoroutine(IEnumerator routine) => PlayerLoop.Resume(new PlayerLoop.Routine { owner = this, body = routine });
+
+    // A message reaches a method of its name at any access level. As in Unity, an error in one
+    // script is logged and the frame goes on.
+    internal void Send(string message, params object[] arguments)
+    {
+        MethodInfo method = GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+        try
         {
-            _routines.Remove(routine);
-            try
+            method?.Invoke(this, BindingFlags.DoNotWrapExceptions, null, method.GetParameters().Length == 0 ? null : arguments, null);
+        }
+        catch (Exception e)
+        {
+            Console.Error.WriteLine(e);
+        }
+    }
+}
+
+public class WaitForSeconds
+{
+    internal readonly float seconds;
+
+    public WaitForSeconds(float seconds) => this.seconds = seconds;
+}
+
+public class Transform : Component
+{
+    public Vector3 localPosition;
+    public Quaternion localRotation = Quaternion.identity;
+    public Vector3 localScale = Vector3.one;
+
+    internal List<Transform> children = new();
+
+    public Transform parent { get; private set; }
+
+    public Vector3 position
+    {
+        get => parent == null ? localPosition : parent.position + parent.rotation * localPosition;
+        set => localPosition = parent == null ? value : Quaternion.Inverse(parent.rotation) * (value - parent.position);
+    }
+
+    public Quaternion rotation
+    {
+        get => parent == null ? localRotation : parent.rotation * localRotation;
+        set => localRotation = parent == null ? value : Quaternion.Inverse(parent.rotation) * value;
+    }
+
+    public Vector3 forward => rotation * Vector3.forward;
+    public Vector3 right => rotation * Vector3.right;
+
+    // host: the object keeps its place in the world
+    public void SetParent(Transform parent)
+    {
+        (Vector3 worldPosition, Quaternion worldRotation) = (position, rotation);
+        this.parent?.children.Remove(this);
+        this.parent = parent;
+        parent?.children.Add(this);
+        (position, rotation) = (worldPosition, worldRotation);
+    }
+
+    public Transform Find(string childName) => children.FirstOrDefault(c => c.name == childName);
+
+    public void Rotate(Vector3 eulers) => localRotation *= Quaternion.Euler(eulers.x, eulers.y, eulers.z);
+
+    public void LookAt(Vector3 worldPosition, Vector3 worldUp) => rotation = Quaternion.LookRotation(worldPosition - position, worldUp);
+}
+
+// host: one frame of Unity's player loop at a time
+public static class PlayerLoop
+{
+    internal class Routine
+    {
+        public MonoBehaviour owner;
+        public IEnumerator body;
+        public int frame;
+        public float until;
+    }
+
+    internal static readonly List<(MonoBehaviour owner, string method, float time)> invokes = new();
+    internal static readonly List<(Object target, float time)> doomed = new();
+    static readonly List<Routine> _routines = new();
+    static int _frame;
+
+    public static void Frame(float deltaTime)
+    {
+        _frame++;
+        Time.deltaTime = deltaTime * Time.timeScale;
+        Time.time += Time.deltaTime;
+        foreach (MonoBehaviour behaviour in Object.FindObjectsOfType<MonoBehaviour>().Where(b => !b.started && b.enabled))
+        {
+            behaviour.started = true;
+            behaviour.Send("Start");
+        }
+        Physics.Step();
+        foreach (MonoBehaviour behaviour in Object.FindObjectsOfType<MonoBehaviour>())
+        {
+            if (behaviour.started && behaviour.enabled && behaviour.gameObject.activeInHierarchy)
             {
-                if (routine.owner.destroyed || !routine.body.MoveNext())
-                {
-                    return;
-                }
+                behaviour.Send("Update");
             }
-            catch (Exception e)
+        }
+        foreach (var call in invokes.ToArray().Where(c => Time.time >= c.time))
+        {
+            invokes.Remove(call);
+            if (!call.owner.destroyed)
             {
-                Console.Error.WriteLine(e);
+                call.owner.Send(call.method);
+            }
+        }
+        _routines.Where(r => r.frame < _frame && Time.time >= r.until).ToList().ForEach(Resume);
+        Object.FindObjectsOfType<NavMeshAgent>().Where(a => a.enabled).ToList().ForEach(a => a.Walk());
+        foreach (var doom in doomed.ToArray().Where(d => Time.time >= d.time))
+        {
+            doomed.Remove(doom);
+            Object.DestroyNow(doom.target);
+        }
+        SceneManager.LoadRequested();
+        Input.Clear();
+    }
+
+    // Runs a coroutine to its next yield: null waits a frame, WaitForSeconds scaled time.
+    internal static void Resume(Routine routine)
+    {
+        _routines.Remove(routine);
+        try
+        {
+            if (routine.owner.destroyed || !routine.body.MoveNext())
+            {
                 return;
             }
-            routine.frame = _frame;
-            routine.until = routine.body.Current is WaitForSeconds wait ? Time.time + wait.seconds : 0;
-            _routines.Add(routine);
         }
+        catch (Exception e)
+        {
+            Console.Error.WriteLine(e);
+            return;
+        }
+        routine.frame = _frame;
+        routine.until = routine.body.Current is WaitForSeconds wait ? Time.time + wait.seconds : 0;
+        _routines.Add(routine);
     }
 }

@@ -89,7 +89,7 @@ public class MenuTests : Play
     public void FallingIntoTheDeathZoneKillsAndRetryReloads()
     {
         Run("click Play", "300 Vertical=-1");
-        Assert.Equal(0, Player.GetComponent<Health>().GetCurrentHealth());
+        Assert.Equal(0, PlayerHealth.GetCurrentHealth());
         Assert.True(Object.FindObjectsOfType<GameManager>()[0].deathScreen.activeSelf);
         Assert.Equal(0, Time.timeScale);
         Assert.Equal(CursorLockMode.None, Cursor.lockState);
@@ -97,7 +97,7 @@ public class MenuTests : Play
         Run("click Retry");
         Assert.Equal("Game", SceneManager.GetActiveScene().name);
         Assert.Equal(1, Time.timeScale);
-        Assert.Equal(10, Player.GetComponent<Health>().GetCurrentHealth());
+        Assert.Equal(10, PlayerHealth.GetCurrentHealth());
         Assert.Null(GameObject.Find("Death"));
     }
 }

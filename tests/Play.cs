@@ -18,6 +18,7 @@ public abstract class Play
     }
 
     protected static Transform Player => GameObject.FindGameObjectWithTag("Player").transform;
+    protected static Health PlayerHealth => Player.GetComponent<Health>();
 
     protected static void Run(params string[] commands)
     {
