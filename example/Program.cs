@@ -108,7 +108,7 @@ public static class Program
         GameObject.Find("Island").GetComponent<Renderer>().GetPropertyBlock(fade);
         // "+ 0" shows a level view as 0 rather than -0.
         string status = Invariant($"Game t={Time.time:F2} scale={Time.timeScale} cursor={Cursor.lockState} panels={Or(panels)} player={player.position} yaw={Math.Atan2(player.forward.x, player.forward.z) * 180 / Math.PI:F0} pitch={Math.Asin(-view.y) * 180 / Math.PI + 0:F0} health={hud.health.GetCurrentHealth()} bar={hud.slider.value} face={Or(hud.face.sprite?.name)} hand={Or(ultimate.leftHand.lastTrigger)} book={Or(ultimate.book.lastTrigger)}");
-        status += GameObject.Find("Zone") == null ? " zone=gone" : Invariant($" barrier={(barrier == null ? "-" : barrier.GetComponent<Renderer>().material.GetFloat("_Progress"))}");
+        status += GameObject.Find("Zone") == null ? " zone=gone" : Invariant($" barrier={(barrier == null ? "-" : Math.Round(barrier.GetComponent<Renderer>().material.GetFloat("_Progress"), 2))}");
         status += Invariant($" island={fade.GetFloat("_Progress")}");
         foreach (EnemyStateManager enemy in Object.FindObjectsOfType<EnemyStateManager>())
         {

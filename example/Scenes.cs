@@ -62,7 +62,7 @@ public static class Scenes
         movement.jumpHeight = 2;
         movement.groundMask = 1 << GroundLayer;
         movement.groundCheck = Make("GroundCheck", player.transform, new(0, -1, 0)).transform;
-        movement.groundCheckRadius = 0.4f;
+        movement.groundCheckRadius = 0.1f;
         movement.audio = player.AddComponent<AudioSource>();
         var health = player.AddComponent<Health>();
         health.maxHealth = 10;
