@@ -20,9 +20,12 @@ public class PlayerTests : Play
 
         Run("10 Jump,Vertical=1");
         Assert.False(steps.isPlaying);
-        float top = Player.position.y;
-        RunUntil(() => (top = Math.Max(top, Player.position.y)) > Player.position.y + 0.5f);
-        Run("90");
+        float top = 0;
+        for (int i = 0; i < 90; i++)
+        {
+            Run("1");
+            top = Math.Max(top, Player.position.y);
+        }
         Assert.InRange(top, 2.8f, 3.1f);
         Assert.Equal(1, Player.position.y, 1);
     }
