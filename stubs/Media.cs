@@ -74,8 +74,11 @@ namespace UnityEngine
         {
             get
             {
-                _materials = _instanced ? _materials : Array.ConvertAll(_materials, m => new Material(m) { name = m.name + " (Instance)" });
-                _instanced = true;
+                if (!_instanced)
+                {
+                    _materials = Array.ConvertAll(_materials, m => new Material(m) { name = m.name + " (Instance)" });
+                    _instanced = true;
+                }
                 return (Material[])_materials.Clone();
             }
             set => (_materials, _instanced) = (value, false);
