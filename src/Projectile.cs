@@ -27,7 +27,7 @@ public class Projectile : MonoBehaviour
         }
 
         // The impact spawns facing opposite to the projectile.
-        Instantiate(impact, transform.position, Quaternion.Inverse(transform.rotation));
+        Instantiate(impact, transform.position, Quaternion.LookRotation(-transform.forward));
 
         AudioSource.PlayClipAtPoint(blop, transform.position);
 

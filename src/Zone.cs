@@ -53,7 +53,8 @@ public class Zone : MonoBehaviour
 
     private void OnTriggerEnter(Collider collider)
     {
-        if (!collider.transform.CompareTag("Player")) return;
+        // Entering again while the barrier stands keeps it, so no second one is left behind.
+        if (!collider.transform.CompareTag("Player") || _sphere != null) return;
 
         _sphere = Instantiate(sphere, sphereSpawnPoint.position, Quaternion.identity);
         _sphere.transform.localScale = new Vector3(sphereScale, sphereScale, sphereScale);

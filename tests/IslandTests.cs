@@ -27,6 +27,9 @@ public class IslandTests : Play
         Player.position = Vector3.zero;
         Run("30");
         Assert.Equal(31 / 60f * zone.closingSpeed, barrier.GetFloat("_Progress"), 3);
+        Player.position = new Vector3(0, 1, 20);
+        Run("1");
+        Player.position = Vector3.zero;
         RunUntil(() => Enemies.Length == 1);
         Assert.Equal(1, barrier.GetFloat("_Progress"));
         Assert.Contains(Enemies[0].transform.position, zone.enemySpawnPoints.Select(p => p.position));
