@@ -57,12 +57,12 @@ public class ClownHorn : MonoBehaviour
 
     IEnumerator Dash()
     {
-        Vector3 dashDireciton = -Camera.main.transform.forward;
+        Vector3 dashDirection = -Camera.main.transform.forward;
         float endTime = Time.time + dashTime;
 
         while (Time.time < endTime)
         {
-            playerController.controller.Move(dashDireciton * dashSpeed * Time.deltaTime);
+            playerController.controller.Move(dashDirection * dashSpeed * Time.deltaTime);
             yield return null;
         }
     }
