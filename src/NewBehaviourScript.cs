@@ -11,7 +11,7 @@ public class NewBehaviourScript : MonoBehaviour
 
     private void FixedUpdate()
     {
-        float vertical = Input.GetAxisRaw("Horizontal");
-        float horizontal = Input.GetAxisRaw("Vertical");
+        float horizontal = Input.GetAxisRaw("Horizontal");
+        float vertical = Input.GetAxisRaw("Vertical");
     }
 }
